@@ -46,9 +46,8 @@ public class GenerationScript : MonoBehaviour
 
         // Locations are map-local, so lines are drawn in panel space.
         List<Vector2> lines = GenerateEdges.genEdges(locs);
-        // Draws a line between every consecutive pair, so it also links the end of one edge to the
-        // start of the next.
-        for (int i = 0; i < lines.Count-1; i++)
+        // Draws one line for each edge: entries i and i+1 of each pair.
+        for (int i = 0; i < lines.Count-1; i += 2)
         {
             LineRenderer lineRenderer = Instantiate(linePrefab, StarsTransform).GetComponent<LineRenderer>();
             lineRenderer.SetPosition(0, (Vector3)lines[i]);

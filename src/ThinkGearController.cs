@@ -90,6 +90,7 @@ public class ThinkGearController : MonoBehaviour
 		{
 			// Marks the duplicate so its OnDestroy leaves the shared port and semaphore open.
 			dontClose = true;
+			mindWaveInstance.test = test;
             Destroy(this.gameObject);
 		}
 	}
