@@ -213,6 +213,8 @@ namespace UnityEngine
 
         public int childCount => children.Count;
 
+        public Transform GetChild(int index) => children[index];
+
         public Transform Find(string childName) => children.Find(c => c.gameObject.name == childName);
     }
 
