@@ -166,7 +166,7 @@ public static class Program
         if (Player != null)
         {
             GameObject map = Player.GetComponent<MapScript>().Map;
-            line += $" | player {Player.transform.position} velocity {Player.GetComponent<Rigidbody2D>().velocity}"
+            line += $" | player {Player.transform.position} facing {(Player.transform.localScale.x < 0 ? "left" : "right")} velocity {Player.GetComponent<Rigidbody2D>().velocity}"
                 + $" | {Player.Concentration} concentration {Player.concentration} meditation {Player.meditation}"
                 + $" | stars {Player.StarsCount}/{Player.stars?.Length}"
                 + $" | compass {Player.GetComponent<CompasScript>().UI_Arrow.transform.rotation.eulerAngles.z:0}"
