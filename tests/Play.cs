@@ -99,7 +99,7 @@ public abstract class Headset : Play
     protected void Send(params byte[] bytes)
     {
         write(master, bytes, bytes.Length);
-        Thread.Sleep(50);
+        Thread.Sleep(100);
         Frames(1);
     }
 
