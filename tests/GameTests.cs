@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -181,8 +180,7 @@ public class GameTests : Play
             Frames(1);
             Assert.Equal(state, player.Concentration);
         }
-        Engine.Reset();
-        Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
+        NewRun();
         Load("Game");
         Frames(91);
         Program.Player.concentration = 30;

@@ -15,7 +15,9 @@ public abstract class Play
 {
     static Play() => Program.RegisterScenes();
 
-    protected Play()
+    protected Play() => NewRun();
+
+    protected static void NewRun()
     {
         Engine.Reset();
         Gamepad.current = null;

@@ -41,7 +41,7 @@ namespace UnityEngine
             }
             foreach (GameObject o in doomed.ToList())
             {
-                Kill(o, true);
+                Kill(o);
             }
             doomed.Clear();
             if (pendingScene >= 0)
@@ -94,13 +94,10 @@ namespace UnityEngine
             o.transform.children.ToList().ForEach(c => Wake(c.gameObject));
         }
 
-        static void Kill(GameObject o, bool message)
+        static void Kill(GameObject o)
         {
-            o.transform.children.ToList().ForEach(c => Kill(c.gameObject, message));
-            if (message)
-            {
-                o.components.OfType<Behaviour>().Where(b => b.awoken).ToList().ForEach(b => Send(b, "OnDestroy"));
-            }
+            o.transform.children.ToList().ForEach(c => Kill(c.gameObject));
+            o.components.OfType<Behaviour>().Where(b => b.awoken).ToList().ForEach(b => Send(b, "OnDestroy"));
             o.destroyed = true;
             objects.Remove(o);
             o.transform.SetParent(null);
@@ -111,7 +108,7 @@ namespace UnityEngine
             pendingScene = -1;
             foreach (GameObject o in objects.Where(o => o.transform.parent == null && o.inScene && !o.kept).ToList())
             {
-                Kill(o, true);
+                Kill(o);
             }
             SceneManager.active = index;
             Console.WriteLine($"[scene {index} {SceneManager.names[index]}]");

@@ -142,7 +142,7 @@ namespace UnityEngine
             return comp;
         }
 
-        public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.Find(o => o.tag == tag && o.inScene && o.activeInHierarchy);
+        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.objects.FindAll(o => o.tag == tag && o.inScene && o.activeInHierarchy).ToArray();
