@@ -64,7 +64,7 @@ public static class Program
         }
         else if (w.Length < 2 || !Click(w) && !Choose(w))
         {
-            Console.WriteLine("? commands: N [w a s d m i escape start stick=X,Y], click NAME, select N, slide V");
+            Console.WriteLine("? commands: N [w a s d m i escape start select stick=X,Y], click NAME, select N, slide V");
             return;
         }
         Console.WriteLine(Status());
@@ -128,13 +128,14 @@ public static class Program
         }
         Keyboard.current.anyKey.Hold(keys.Any(k => k.Length == 1 || k == "escape"));
         string stick = keys.FirstOrDefault(k => k.StartsWith("stick="));
-        if (stick != null || keys.Contains("start"))
+        if (stick != null || keys.Contains("start") || keys.Contains("select"))
         {
             Gamepad.current ??= new Gamepad();
         }
         if (Gamepad.current != null)
         {
             Gamepad.current.startButton.Hold(keys.Contains("start"));
+            Gamepad.current.selectButton.Hold(keys.Contains("select"));
             float[] xy = stick == null ? new float[2] : stick.Substring(6).Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
             Gamepad.current.leftStick.value = new Vector2(xy[0], xy[1]);
         }

@@ -4,7 +4,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Escape or gamepad Start returns to the "Menu" scene on any frame they are pressed.
+/// Escape or gamepad Select returns to the "Menu" scene on any frame they are pressed.
 /// </summary>
 public class LoadMenuOnEscape : MonoBehaviour
 {
@@ -20,8 +20,8 @@ public class LoadMenuOnEscape : MonoBehaviour
         }
         if(Gamepad.current!= null)
         {
-            // Start is also read by MapScript, so in game it both toggles the map and leaves.
-            if (Gamepad.current.startButton.wasPressedThisFrame)
+            // Start is left to MapScript, which toggles the map with it.
+            if (Gamepad.current.selectButton.wasPressedThisFrame)
             {
                 SceneManager.LoadScene("Menu");
             }

@@ -79,8 +79,7 @@ public class Player : MonoBehaviour
             dirInput = Gamepad.current.leftStick.ReadValue();
             dirInput.Normalize();
         }
-        // Keyboard input replaces gamepad input when any key is down; with no keyboard, velocity
-        // is never updated.
+        // Keyboard input replaces gamepad input when any key is down.
         if (Keyboard.current != null)
         {
             if (Keyboard.current.anyKey.isPressed)
@@ -109,45 +108,45 @@ public class Player : MonoBehaviour
                 dirInput = new Vector2(h, v);
                 dirInput.Normalize();
             }
+        }
             
-            //ACC/DCC
-           var conditional = false;
-            if(dirInput != Vector2.zero)
+        //ACC/DCC
+       var conditional = false;
+        if(dirInput != Vector2.zero)
+        {
+            conditional = true;
+        }
+        if(conditional)
+        {
+            timeInDeceleration = 0f;
+            // Curve input runs 0 to 1 over accelerationTime, then velocity holds at 1.
+            if (timeInAcceleration <= accelerationTime)
             {
-                conditional = true;
+                timeInAcceleration += Time.deltaTime;
+                velocity = accelerationCurve.Evaluate(timeInAcceleration / accelerationTime);
             }
-            if(conditional)
+            else
             {
-                timeInDeceleration = 0f;
-                // Curve input runs 0 to 1 over accelerationTime, then velocity holds at 1.
-                if (timeInAcceleration <= accelerationTime)
-                {
-                    timeInAcceleration += Time.deltaTime;
-                    velocity = accelerationCurve.Evaluate(timeInAcceleration / accelerationTime);
-                }
-                else
-                {
-                    velocity = 1;
-                }
-                // Direction is kept when input stops so deceleration continues the same way.
-                currentDirection = dirInput;
+                velocity = 1;
             }
-            else if (!conditional)
+            // Direction is kept when input stops so deceleration continues the same way.
+            currentDirection = dirInput;
+        }
+        else if (!conditional)
 
+        {
+            timeInAcceleration = 0f;
+            if (timeInDeceleration <= decelerationTime)
             {
-                timeInAcceleration = 0f;
-                if (timeInDeceleration <= decelerationTime)
-                {
-                    timeInDeceleration += Time.deltaTime;
-                    // The deceleration curve should fall toward 0 over decelerationTime.
-                    velocity = deaccelerationCurve.Evaluate(timeInDeceleration / decelerationTime);
-                }
-                else
-                {
-                    velocity = 0;
-                }
-
+                timeInDeceleration += Time.deltaTime;
+                // The deceleration curve should fall toward 0 over decelerationTime.
+                velocity = deaccelerationCurve.Evaluate(timeInDeceleration / decelerationTime);
             }
+            else
+            {
+                velocity = 0;
+            }
+
         }
 
 

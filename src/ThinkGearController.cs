@@ -176,7 +176,12 @@ public class ThinkGearController : MonoBehaviour
             for (int i = 0; i < 2; i++)
             {
                 // A packet must start with two SYNC bytes; on any other byte everything scanned so
-                // far is dropped and the scan restarts at the new front.
+                // far is dropped and the scan restarts at the new front. A read that ends here waits
+                // for more bytes.
+                if (dataIndex == data.Count)
+                {
+                    return;
+                }
                 if (data[dataIndex++] != SYNC)
                 {
                     ignore = true;
@@ -192,6 +197,10 @@ public class ThinkGearController : MonoBehaviour
             byte plength;
             do
             {
+                if (dataIndex == data.Count)
+                {
+                    return;
+                }
                 plength = data[dataIndex++];
             } while (plength == SYNC);
             if (plength > MAX_VALUE_PLENGTH)
@@ -276,7 +285,7 @@ public class ThinkGearController : MonoBehaviour
                     for (int i = 0; i < eeg.Length; i++)
                     {
                         // Each of the eight band powers takes three bytes.
-                        eeg[i] = (data[index+payloadIndex+(i*3)]&0xFF)*65535 + (data[index+payloadIndex+(i*3)+1]&0xFF)*256 + (data[index+payloadIndex+(i*3)+2]&0xFF);
+                        eeg[i] = (data[index+payloadIndex+(i*3)]&0xFF)*65536 + (data[index+payloadIndex+(i*3)+1]&0xFF)*256 + (data[index+payloadIndex+(i*3)+2]&0xFF);
                     }
                     for (int i = 0; i < eeg.Length; i++)
                     {

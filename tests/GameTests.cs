@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using Xunit;
 
 public class GameTests : Play
@@ -116,7 +117,7 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void MKeyTogglesTheMapWhereTheIconFollowsThePlayer()
+    public void MKeyOrGamepadStartTogglesTheMapWhereTheIconFollowsThePlayer()
     {
         Player player = StartGame();
         GameObject map = player.GetComponent<MapScript>().Map;
@@ -127,6 +128,9 @@ public class GameTests : Play
         Assert.Equal(player.transform.position.x, player.GetComponent<MapTrackerScript>().PlayerIcon.transform.localPosition.x, 4);
         Frames(1, "m");
         Assert.False(map.activeSelf);
+        Frames(1, "start");
+        Assert.True(map.activeSelf);
+        Assert.Equal("Game", Scene);
     }
 
     [Fact]
@@ -150,21 +154,26 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void EscapeOrGamepadStartGoesBackToTheMenu()
+    public void EscapeOrGamepadSelectGoesBackToTheMenu()
     {
         StartGame();
         Frames(1, "escape");
         Assert.Equal("Menu", Scene);
         StartGame();
-        Frames(1, "start");
+        Frames(1, "select");
         Assert.Equal("Menu", Scene);
     }
 
     [Fact]
-    public void GamepadStickMoves()
+    public void GamepadStickMovesAlsoWithNoKeyboard()
     {
         Player player = StartGame();
-        Frames(40, "stick=0,-0.5");
+        Frames(0, "stick=0,-0.5");
+        Keyboard.current = null;
+        for (int i = 0; i < 40; i++)
+        {
+            Engine.Frame();
+        }
         Assert.True(player.transform.position.y < -1);
     }
 

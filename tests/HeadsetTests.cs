@@ -29,7 +29,13 @@ public class HeadsetTests : Headset
         Send(Packet(0x04, 22));
         Assert.Equal(22, player.concentration);
         byte[] split = Packet(0x04, 33);
-        string printed = Printed(() => Send(split[..^1]));
+        // Cut after one SYNC, after both, and before the checksum.
+        string printed = Printed(() =>
+        {
+            Send(split[..1]);
+            Send(split[1..2]);
+            Send(split[2..^1]);
+        });
         Assert.Equal(22, player.concentration);
         Send(split[^1..]);
         Assert.Equal(33, player.concentration);

@@ -20,6 +20,7 @@ public abstract class Play
     protected static void NewRun()
     {
         Engine.Reset();
+        Keyboard.current = new Keyboard();
         Gamepad.current = null;
         Program.Hold();
         Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);

@@ -136,7 +136,7 @@ namespace UnityEngine.InputSystem
     {
         public static Gamepad current;
         public readonly StickControl leftStick = new StickControl();
-        public readonly ButtonControl startButton = new ButtonControl();
+        public readonly ButtonControl startButton = new ButtonControl(), selectButton = new ButtonControl();
     }
 }
 
