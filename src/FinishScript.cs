@@ -6,10 +6,8 @@ using static UnityEngine.Rendering.DebugUI;
 /// </summary>
 public class FinishScript : MonoBehaviour
 {
-    //STEP 1: GET CONDITIONS
     public Player player;
     public bool finished;
-    //STEP 2: WHEN CONDITIONS MET DO FINAL SWING.
     public float finishTimer;
     public float Shining;
     public float ShiningStack;
