@@ -11,7 +11,7 @@ public class ThinkGearController : MonoBehaviour
     public string COM;
 
     private static SerialPort serialPort;
-    private short blinkLimit = 800;
+    private short blinkLimit = DEF_BLINK_LIMIT;
     private List<string> portsNames = new List<string>();
     const short MAX_VALUE_PLENGTH = 169;
     const short BLINK_WAITING = 100;
@@ -277,7 +277,7 @@ public class ThinkGearController : MonoBehaviour
                     // the next 100 examined samples.
                     if (blinkCounter < 1 && (raw > blinkLimit || raw < -1 * blinkLimit))
                     {
-                        blinkCounter = 100;
+                        blinkCounter = BLINK_WAITING;
                     }
                     break;
                 case ASIC_EEG_POWER:
