@@ -290,23 +290,23 @@ public class ThinkGearController : MonoBehaviour
                     for (int i = 0; i < eeg.Length; i++)
                     {
                         int max = -1;
-                        int index2 = -1;
+                        int maxIndex = -1;
                         for (int j = 0; j < eeg.Length; j++)
                         {
                             if (eeg[j] > max)
                             {
                                 max = eeg[j];
-                                index2 = j;
+                                maxIndex = j;
                             }
                         }
                         int p = RAW_WAITING * (9 - i);
-                        if (oldValues[index2] > eeg[index2]) {
+                        if (oldValues[maxIndex] > eeg[maxIndex]) {
                             p -= 5;
-                        }else if (oldValues[index2] < eeg[index2]) {
+                        }else if (oldValues[maxIndex] < eeg[maxIndex]) {
                             p += 5;
                         }
-                        oldValues[index2] = eeg[index2];
-                        eeg[index2] = -1;
+                        oldValues[maxIndex] = eeg[maxIndex];
+                        eeg[maxIndex] = -1;
                     }
                     break;
                 default:
