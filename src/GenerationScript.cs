@@ -50,8 +50,8 @@ public class GenerationScript : MonoBehaviour
         for (int i = 0; i < lines.Count-1; i += 2)
         {
             LineRenderer lineRenderer = Instantiate(linePrefab, StarsTransform).GetComponent<LineRenderer>();
-            lineRenderer.SetPosition(0, (Vector3)lines[i]);
-            lineRenderer.SetPosition(1, (Vector3)lines[i+1]);
+            lineRenderer.SetPosition(0, lines[i]);
+            lineRenderer.SetPosition(1, lines[i+1]);
         }
 
 
