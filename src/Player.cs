@@ -111,12 +111,7 @@ public class Player : MonoBehaviour
         }
             
         //ACC/DCC
-       var conditional = false;
         if(dirInput != Vector2.zero)
-        {
-            conditional = true;
-        }
-        if(conditional)
         {
             timeInDeceleration = 0f;
             // Curve input runs 0 to 1 over accelerationTime, then velocity holds at 1.
@@ -132,8 +127,7 @@ public class Player : MonoBehaviour
             // Direction is kept when input stops so deceleration continues the same way.
             currentDirection = dirInput;
         }
-        else if (!conditional)
-
+        else
         {
             timeInAcceleration = 0f;
             if (timeInDeceleration <= decelerationTime)
