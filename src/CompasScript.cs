@@ -42,14 +42,14 @@ public class CompasScript : MonoBehaviour
             }
             for(int i = 1; i < player.stars.Length; i++)
             {
-                GameObject star2 = player.stars[i];
-                if(star2 != null)
+                GameObject star = player.stars[i];
+                if(star != null)
                 {
-                    float d2 = Vector2.Distance(me, new Vector2(star2.transform.position.x, star2.transform.position.y));
-                    if (d2 < minDist)
+                    float distance = Vector2.Distance(me, new Vector2(star.transform.position.x, star.transform.position.y));
+                    if (distance < minDist)
                     {
-                        minDist = d2;
-                        closest = star2;
+                        minDist = distance;
+                        closest = star;
                     }
                 }
                 
