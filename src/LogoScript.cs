@@ -37,14 +37,14 @@ public class LogoScript : MonoBehaviour
         // Expects children named exactly "Bckg", "Foreground" and "Logo"; a missing one throws
         // here.
         Image backgroundImage = transform.Find("Bckg").GetComponent<Image>();
-        Image splitterImage = transform.Find("Foreground").GetComponent<Image>();
+        Image foregroundImage = transform.Find("Foreground").GetComponent<Image>();
         Image logoImage = transform.Find("Logo").GetComponent<Image>();
 
         logoImage.sprite = logo;
         // Sizes the logo image to the sprite's own pixel size.
         logoImage.SetNativeSize();
         backgroundImage.color = backgroundCol;
-        splitterImage.color = foregroundCol;
+        foregroundImage.color = foregroundCol;
     }
 
     public void PlaySfx()
